@@ -42,6 +42,21 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>The components of that type on active objects.</summary>
+        public static T[] FindObjectsOfType<T>()
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject o in Engine.objects)
+            {
+                T c = o.GetComponent<T>();
+                if (o.activeInHierarchy && c != null)
+                {
+                    found.Add(c);
+                }
+            }
+            return found.ToArray();
+        }
+
         /// <summary>
         /// Removes the object and its children at the end of the frame, as Unity does.
         /// </summary>
