@@ -80,30 +80,27 @@ public static class Program
     public static Dictionary<string, Button> Clickable()
     {
         Dictionary<string, Button> found = new Dictionary<string, Button>(StringComparer.OrdinalIgnoreCase);
-        string view = View();
         foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
         {
-            GameObject go = button.gameObject;
-            // Objects moved far below the stage, as the eliminated are, are out of every view.
-            if (!button.interactable || InView(go) != view && InView(go) != null || go.transform.position.y < -50)
+            if (button.interactable && Visible(button.gameObject))
             {
-                continue;
+                found[Label(button.gameObject)] = button;
             }
-            found[Label(go)] = button;
         }
         return found;
     }
 
-    static string InView(GameObject go)
+    /// <summary>On the canvas, or in the camera's view and not moved below the stage as the eliminated are.</summary>
+    static bool Visible(GameObject go)
     {
         for (Transform t = go.transform; t != null; t = t.parent)
         {
             if (Scenes.views.ContainsKey(t.gameObject))
             {
-                return Scenes.views[t.gameObject];
+                return Scenes.views[t.gameObject] == View() && t.position.y > -50;
             }
         }
-        return null;
+        return true;
     }
 
     public static void Command(string line)
@@ -197,8 +194,7 @@ public static class Program
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             string was;
-            string view = InView(t.gameObject);
-            if ((shownTalk == null || t.gameObject != shownTalk.textUIObj) && (view == null || view == View()) && (!textsShown.TryGetValue(t, out was) || was != t.text))
+            if ((shownTalk == null || t.gameObject != shownTalk.textUIObj) && Visible(t.gameObject) && (!textsShown.TryGetValue(t, out was) || was != t.text))
             {
                 textsShown[t] = t.text;
                 output.WriteLine("[" + Label(t.name == "Text" ? t.transform.parent.gameObject : t.gameObject) + "] " + t.text);

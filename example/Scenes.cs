@@ -74,7 +74,7 @@ public static class Scenes
         talk.variables = new RPGTalkVariable[variableCount];
         for (int i = 0; i < variableCount; i++)
         {
-            talk.variables[i] = new RPGTalkVariable { variableName = i.ToString(), variableValue = "" };
+            talk.variables[i] = new RPGTalkVariable { variableValue = "" };
         }
         talk.textUIObj = Make("TalkText", null, false);
         talk.textUIObj.AddComponent<Text>();

@@ -11,7 +11,6 @@ using UnityEngine.UI;
 [System.Serializable]
 public class RPGTalkVariable
 {
-    public string variableName;
     public string variableValue;
 }
 
