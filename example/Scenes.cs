@@ -17,6 +17,7 @@ public static class Scenes
     public static RPGTalk talk;
 
     static string dialogue;
+    static readonly string[] pretenderNames = { "Rowan", "Adaro", "Borrum", "Elsinore", "Thorn" };
 
     public static void Register()
     {
@@ -125,11 +126,10 @@ public static class Scenes
         IntroScript intro = Make<IntroScript>("Intro", holder.transform);
         MakeDots(intro.transform, 12);
         intro.castle = Make("Castle", holder.transform, false);
-        string[] names = { "Rowan", "Adaro", "Borrum", "Elsinore", "Thorn" };
-        intro.pretenderSprites = new GameObject[names.Length];
-        for (int i = 0; i < names.Length; i++)
+        intro.pretenderSprites = new GameObject[pretenderNames.Length];
+        for (int i = 0; i < pretenderNames.Length; i++)
         {
-            intro.pretenderSprites[i] = Make(names[i], holder.transform, false);
+            intro.pretenderSprites[i] = Make(pretenderNames[i], holder.transform, false);
         }
         intro.myTalk = MakeTalk();
         intro.myTalk.callback = new UnityEvent();
@@ -157,19 +157,19 @@ public static class Scenes
 
         gm.affinityReactionObj = new GameObject[] { Make("AffinityUp", canvas, false), Make("AffinityDown", canvas, false) };
 
-        string[] names = { "Rowan", "Adaro", "Borrum", "Elsinore", "Thorn" };
-        gm.charImages = new Sprite[names.Length];
+        gm.charImages = new Sprite[pretenderNames.Length];
         gm.charHolder = Make("CharHolder").transform;
-        for (int i = 0; i < names.Length; i++)
+        for (int i = 0; i < pretenderNames.Length; i++)
         {
-            gm.charImages[i] = new Sprite { name = names[i] };
+            gm.charImages[i] = new Sprite { name = pretenderNames[i] };
         }
-        Make<Character>("Rowan", gm.charHolder).myName = "Rowan";
-        MakeCharacter<Adaro>(gm, "Adaro");
-        MakeCharacter<Borrum>(gm, "Borrum");
-        MakeCharacter<Elsinore>(gm, "Elsinore");
-        MakeCharacter<Thorn>(gm, "Thorn");
-        gm.charHolder.GetChild(0).GetComponent<Character>().gm = gm;
+        Character rowan = Make<Character>("Rowan", gm.charHolder);
+        rowan.myName = "Rowan";
+        rowan.gm = gm;
+        MakeCharacter<Adaro>(gm, "Adaro", gm.charHolder);
+        MakeCharacter<Borrum>(gm, "Borrum", gm.charHolder);
+        MakeCharacter<Elsinore>(gm, "Elsinore", gm.charHolder);
+        MakeCharacter<Thorn>(gm, "Thorn", gm.charHolder);
         gm.myElder = MakeCharacter<Elder>(gm, "Elder", null);
 
         gm.voters = new VoteProxy[4];
@@ -233,11 +233,6 @@ public static class Scenes
         npc.myName = name;
         Wire(go, npc.Talk);
         return npc;
-    }
-
-    static T MakeCharacter<T>(GameManager gm, string name) where T : NPC, new()
-    {
-        return MakeCharacter<T>(gm, name, gm.charHolder);
     }
 
     static GameObject MakeCard(Transform parent)

@@ -178,6 +178,15 @@ public class NPC : Character
         return others;
     }
 
+    /// <summary>
+    /// Plays the vote or opinion menu that lists the other living rivals.
+    /// </summary>
+    void ShowNameMenu(string menu)
+    {
+        int n = ListOthers().Count;
+        myTalk.NewTalk(menu + "-" + n + "-start", menu + "-" + n + "-end");
+    }
+
     void ChangeAffinity(int amount)
     {
         affinities[0] += amount;
@@ -204,14 +213,12 @@ public class NPC : Character
                 else if (num == 1)
                 {
                     myTalk.variables[0].variableValue = VotePromptLine();
-                    int n = ListOthers().Count;
-                    myTalk.NewTalk("vote-" + n + "-start", "vote-" + n + "-end");
+                    ShowNameMenu("vote");
                 }
                 else if (num == 2)
                 {
                     myTalk.variables[0].variableValue = OpinionPromptLine();
-                    int n = ListOthers().Count;
-                    myTalk.NewTalk("opinion-" + n + "-start", "opinion-" + n + "-end");
+                    ShowNameMenu("opinion");
                 }
                 else if (num == 3)
                 {
@@ -285,8 +292,7 @@ public class NPC : Character
                 if (num == 0)
                 {
                     myTalk.variables[0].variableValue = BackToOpinionLine();
-                    int n = ListOthers().Count;
-                    myTalk.NewTalk("opinion-" + n + "-start", "opinion-" + n + "-end");
+                    ShowNameMenu("opinion");
                 }
                 else
                 {
