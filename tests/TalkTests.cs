@@ -219,18 +219,19 @@ public class TalkTests
         GameObject pause = Play.Find("Canvas").transform.Find("PauseMenu").gameObject;
         AudioSource sound = Camera.main.GetComponent<AudioSource>();
 
-        Play.Type("esc", "");
+        Play.Type("esc");
         Assert.True(pause.activeSelf);
         Assert.Equal(0f, Time.timeScale);
-        Assert.True(Play.Talk.isPlaying);
-
-        Play.Type("esc");
+        Play.Type("click Resume");
         Assert.False(pause.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.Same(Play.Gm.dayCard.transform.Find("Number").GetComponent<Text>().material, pause.transform.Find("Paused").GetComponent<Text>().material);
-        Play.Type("esc", "click Resume");
+
+        Play.Type("esc", "");
+        Assert.True(Play.Talk.isPlaying);
+        Play.Type("esc");
         Assert.False(pause.activeSelf);
-        Assert.Equal(new[] { "openPause", "closePause", "openPause", "click", "closePause" }, sound.played.Skip(sound.played.Count - 5).Select(c => c.name));
+        Assert.Equal(new[] { "openPause", "click", "closePause", "openPause", "closePause" }, sound.played.Skip(sound.played.Count - 5).Select(c => c.name));
     }
 
     [Fact]

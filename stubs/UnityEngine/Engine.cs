@@ -202,8 +202,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs frames until no coroutine, Start or scene load is left waiting, time stops, or the
-        /// limit of game time is reached.
+        /// Runs frames until no coroutine, Start or scene load is left waiting, or the limit of game
+        /// time is reached. While time stops, frames run only for a Start that is due, as in Unity.
         /// </summary>
         public static void Settle(float seconds = 0.1f, float limit = 120f)
         {
@@ -213,7 +213,7 @@ namespace UnityEngine
                 Frame(seconds);
                 run += seconds;
             }
-            while (Time.timeScale > 0 && run < limit && (coroutines.Count > 0 || behaviours.Exists(b => b.awoken && !b.started && Live(b))));
+            while (run < limit && ((Time.timeScale > 0 && coroutines.Count > 0) || behaviours.Exists(b => b.awoken && !b.started && Live(b))));
         }
     }
 }
