@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the frame loop that the engine runs and that the host and the
-// tests drive here. It calls Awake, Start and Update by name as Unity does, resumes coroutines,
-// removes destroyed objects and loads the scenes that the host registers.
+// tests drive here. It calls Awake, OnEnable, Start and Update by name as Unity does, resumes
+// coroutines, removes destroyed objects and loads the scenes that the host registers.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -65,7 +65,7 @@ namespace UnityEngine
             {
                 if (b.gameObject.activeInHierarchy)
                 {
-                    Awake(b);
+                    Enable(b);
                 }
             }
             if (SceneManager.sceneLoaded != null)
@@ -97,7 +97,7 @@ namespace UnityEngine
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b != null)
                 {
-                    Awake(b);
+                    Enable(b);
                 }
             }
             foreach (Transform child in go.transform.children.ToArray())
@@ -109,13 +109,18 @@ namespace UnityEngine
             }
         }
 
-        static void Awake(MonoBehaviour b)
+        /// <summary>
+        /// Calls Awake the first time the script becomes active, then OnEnable each time it does, as
+        /// Unity does.
+        /// </summary>
+        internal static void Enable(MonoBehaviour b)
         {
             if (!b.awoken)
             {
                 b.awoken = true;
                 Call(b, "Awake");
             }
+            Call(b, "OnEnable");
         }
 
         /// <summary>

@@ -141,7 +141,7 @@ namespace UnityEngine
                 Engine.behaviours.Add(b);
                 if (activeInHierarchy && !Engine.loading)
                 {
-                    Engine.Awaken(this);
+                    Engine.Enable(b);
                 }
             }
         }
