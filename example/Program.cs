@@ -17,7 +17,10 @@ public static class Program
     static string textShown;
     static string viewShown;
     static RPGTalk shownTalk;
-    static Dictionary<Text, string> textsShown = new Dictionary<Text, string>();
+    static Dictionary<GameObject, string> onScreen = new Dictionary<GameObject, string>();
+    static HashSet<GameObject> panelsOpen = new HashSet<GameObject>();
+    static AudioSource sounds;
+    static int soundsShown;
 
     public static void Main()
     {
@@ -33,6 +36,7 @@ public static class Program
     {
         Engine.Reset();
         shownTalk = null;
+        sounds = null;
         logShown = 0;
         linksShown = 0;
         Scenes.Register();
@@ -45,6 +49,10 @@ public static class Program
 
     static void OnSceneLoaded(Scene scene)
     {
+        // The sounds the scene left played, such as the click that loaded the next one.
+        ShowSounds();
+        sounds = Camera.main.GetComponent<AudioSource>();
+        soundsShown = 0;
         // The last words of the scene left, such as the intro's closing line.
         if (shownTalk != null && shownTalk.textUIObj.GetComponent<Text>().text != textShown)
         {
@@ -53,7 +61,8 @@ public static class Program
         output.WriteLine("== scene " + scene.buildIndex + " loaded ==");
         textShown = null;
         viewShown = null;
-        textsShown.Clear();
+        onScreen.Clear();
+        panelsOpen.Clear();
         shownTalk = Scenes.talk;
         if (shownTalk != null)
         {
@@ -155,6 +164,8 @@ public static class Program
 
     static void ShowLine()
     {
+        // The click that brought the line sounds first.
+        ShowSounds();
         RPGTalk talk = shownTalk;
         textShown = talk.textUIObj.GetComponent<Text>().text;
         output.WriteLine(talk.speaker + (talk.expression != "" ? " [" + talk.expression + "]" : "") + ": " + textShown);
@@ -169,8 +180,29 @@ public static class Program
         return go.name == "VoteCard" ? go.transform.parent.name + " card" : go.name;
     }
 
+    /// <summary>What an object shows on screen: its text, or its portrait's sprite; null for nothing.</summary>
+    static string Shows(GameObject go)
+    {
+        Text text = go.GetComponent<Text>();
+        Image image = go.GetComponent<Image>();
+        if (text != null)
+        {
+            return "[" + Label(go.name == "Text" ? go.transform.parent.gameObject : go) + "] " + text.text;
+        }
+        return image != null && image.sprite != null ? "[" + Label(go) + "] (" + image.sprite.name + ")" : null;
+    }
+
+    static void ShowSounds()
+    {
+        for (; sounds != null && soundsShown < sounds.played.Count; soundsShown++)
+        {
+            output.WriteLine("(sound: " + sounds.played[soundsShown].name + ")");
+        }
+    }
+
     static void Report()
     {
+        ShowSounds();
         for (; logShown < Debug.log.Count; logShown++)
         {
             output.WriteLine("log: " + Debug.log[logShown]);
@@ -190,14 +222,29 @@ public static class Program
             textShown = text;
             output.WriteLine(text);
         }
-        // The other texts on screen that changed or came into sight: cards, reactions, the banner.
-        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+        // The other texts and the portraits on screen that changed or came into sight: cards,
+        // reactions, the banner, the voters. One that left the screen prints again when back.
+        Dictionary<GameObject, string> seen = new Dictionary<GameObject, string>();
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
+            string shows = Shows(t.gameObject);
             string was;
-            if ((shownTalk == null || t.gameObject != shownTalk.textUIObj) && Visible(t.gameObject) && (!textsShown.TryGetValue(t, out was) || was != t.text))
+            if (shows != null && (shownTalk == null || t.gameObject != shownTalk.textUIObj) && Visible(t.gameObject))
             {
-                textsShown[t] = t.text;
-                output.WriteLine("[" + Label(t.name == "Text" ? t.transform.parent.gameObject : t.gameObject) + "] " + t.text);
+                seen[t.gameObject] = shows;
+                if (!onScreen.TryGetValue(t.gameObject, out was) || was != shows)
+                {
+                    output.WriteLine(shows);
+                }
+            }
+        }
+        onScreen = seen;
+        foreach (GameObject panel in Scenes.panels)
+        {
+            bool open = panel.activeInHierarchy;
+            if (open ? panelsOpen.Add(panel) : panelsOpen.Remove(panel))
+            {
+                output.WriteLine("(" + panel.name + (open ? " opens)" : " closes)"));
             }
         }
         if (View() != viewShown)

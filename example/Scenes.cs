@@ -15,6 +15,8 @@ public static class Scenes
     public static Dictionary<GameObject, string> views = new Dictionary<GameObject, string>();
     /// <summary>The talk of the scene last built.</summary>
     public static RPGTalk talk;
+    /// <summary>The panels whose opening and closing the host prints.</summary>
+    public static List<GameObject> panels = new List<GameObject>();
 
     static string dialogue;
     static readonly string[] pretenderNames = { "Rowan", "Adaro", "Borrum", "Elsinore", "Thorn" };
@@ -65,6 +67,7 @@ public static class Scenes
         cam.AddComponent<Animator>();
         cam.AddComponent<AudioSource>();
         views.Clear();
+        panels.Clear();
         talk = null;
     }
 
@@ -105,6 +108,7 @@ public static class Scenes
         menuObj.AddComponent<Animator>();
         MenuScript menu = menuObj.AddComponent<MenuScript>();
         menu.optionsMenu = Make("OptionsMenu", menuObj.transform, false);
+        panels.Add(menu.optionsMenu);
 
         Wire("New Game", menu.NewGame, menuObj.transform);
         Wire("Options", menu.ToggleOptions, menuObj.transform);
@@ -118,6 +122,14 @@ public static class Scenes
         Wire("Cyrus", menu.CyrusSite, menuObj.transform);
     }
 
+    /// <summary>A hidden portrait with a placeholder sprite of its name.</summary>
+    static GameObject Portrait(string name, Transform parent)
+    {
+        Image image = Make<Image>(name, parent, false);
+        image.sprite = new Sprite { name = name };
+        return image.gameObject;
+    }
+
     static void BuildIntro()
     {
         MakeCamera();
@@ -125,11 +137,11 @@ public static class Scenes
         holder.AddComponent<Animator>();
         IntroScript intro = Make<IntroScript>("Intro", holder.transform);
         MakeDots(intro.transform, 12);
-        intro.castle = Make("Castle", holder.transform, false);
+        intro.castle = Portrait("Castle", holder.transform);
         intro.pretenderSprites = new GameObject[pretenderNames.Length];
         for (int i = 0; i < pretenderNames.Length; i++)
         {
-            intro.pretenderSprites[i] = Make(pretenderNames[i], holder.transform, false);
+            intro.pretenderSprites[i] = Portrait(pretenderNames[i], holder.transform);
         }
         intro.myTalk = MakeTalk();
         intro.myTalk.callback = new UnityEvent();
@@ -155,7 +167,8 @@ public static class Scenes
         gm.openPause = new AudioClip { name = "openPause" };
         gm.closePause = new AudioClip { name = "closePause" };
 
-        gm.affinityReactionObj = new GameObject[] { Make("AffinityUp", canvas, false), Make("AffinityDown", canvas, false) };
+        gm.affinityReactionObj = new GameObject[] { Make<Reaction>("AffinityUp", canvas, false).gameObject,
+            Make<Reaction>("AffinityDown", canvas, false).gameObject };
 
         gm.charImages = new Sprite[pretenderNames.Length];
         gm.charHolder = Make("CharHolder").transform;
@@ -180,7 +193,7 @@ public static class Scenes
             voter.AddComponent<Image>();
             views[voter] = "Council";
             gm.voters[i] = voter.AddComponent<VoteProxy>();
-            gm.voters[i].reactionText = Make<Text>("Reaction", voter.transform, false);
+            gm.voters[i].reactionText = Make<Text>(voter.name + " reaction", voter.transform, false);
             Wire(MakeCard(voter.transform), gm.voters[i].RevealVote);
 
             GameObject eliminated = Make("Eliminated" + (i + 1), null, false);
@@ -260,5 +273,14 @@ public static class Scenes
         ending.myTalk = MakeTalk();
         Wire("Restart", ending.RestartGame);
         Wire("Menu", ending.ExitToMenu);
+    }
+}
+
+/// <summary>An affinity reaction: the host prints it each time it plays, as it is enabled again.</summary>
+public class Reaction : MonoBehaviour
+{
+    void OnEnable()
+    {
+        Program.output.WriteLine("(" + name + ")");
     }
 }
