@@ -697,6 +697,9 @@ public class GameManager : MonoBehaviour
         rival.gameObject.SetActive(true);
         rival.sprite = charImages[FindRival().myID];
         masterTalk.callback = null;
+        // Making the case again opens every card again, so the votes are counted afresh.
+        finalVotesRevealed = 0;
+        finalVotesForPlayer = 0;
     }
 
     /// <summary>

@@ -142,6 +142,12 @@ public class NPC : Character
     /// </summary>
     public void Talk()
     {
+        // The talks of the Conclave end with its third vote; the final day belongs to the Inner
+        // Circle, and no vote or plan is left to talk of.
+        if (gm.roundNum > 3)
+        {
+            return;
+        }
         SetTalking(this == gm.myElder ? 0 : 1);
         SetAffinityPreview();
         myTalk.variables[0].variableValue = GreetingLine();

@@ -25,6 +25,7 @@ public class VoteProxy : MonoBehaviour
     {
         myText.text = "click to reveal";
         transform.Find("VoteCard").gameObject.SetActive(false);
+        reactionText.gameObject.SetActive(false);
     }
 
     public void PrepareVote()

@@ -49,6 +49,10 @@ public class FinalTests
         Assert.Equal(4, gm.roundNum);
         Assert.Equal("Courtyard", Program.View());
         Assert.Equal("The final day has come. The Inner Circle awaits you on the balcony.", Play.Line);
+
+        // No talk of a day's vote is left for the rival or the Elder in the courtyard.
+        Play.Type("click " + rival.name, "click Elder");
+        Assert.Equal("The final day has come. The Inner Circle awaits you on the balcony.", Play.Line);
     }
 
     [Fact]
@@ -101,6 +105,11 @@ public class FinalTests
                 juror.affinities[rival.myID] = i < forRowan ? -1 : 0;
             }
 
+            // The case made again opens the cards again; each juror's vote still counts once.
+            Play.Type("click ElderSeat");
+            Play.Type((Play.Talk.choices.IndexOf("I have.") + 1).ToString());
+            Play.Skip();
+            Play.Type("click Seat1 card");
             string said = Reveal();
 
             string winner = forRowan == 2 ? "Split" : rival.myName;

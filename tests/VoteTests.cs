@@ -86,6 +86,7 @@ public class VoteTests
         Assert.True(gm.eliminateds[0].gameObject.activeSelf);
         Assert.Equal(loser.myName, gm.eliminateds[0].myImage.sprite.name);
         Assert.Equal(3, Play.Talk.choices.Count);
+        Assert.All(gm.voters, v => Assert.False(v.reactionText.gameObject.activeSelf));
     }
 
     [Fact]
