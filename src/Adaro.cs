@@ -254,21 +254,21 @@ public class Adaro : NPC
     {
         // Returns 1 to 5. Values 1 to 4 pick their own line and 5 takes the last one, so each line
         // has a one-in-five chance.
-        int randomLong = Random.Range(1, 6);
+        int choice = Random.Range(1, 6);
 
-        if (randomLong == 1)
+        if (choice == 1)
         {
             return "How disappointing.";
         }
-        else if (randomLong == 2)
+        else if (choice == 2)
         {
             return "A mistake.";
         }
-        else if (randomLong == 3)
+        else if (choice == 3)
         {
             return "Tsk, tsk.";
         }
-        else if (randomLong == 4)
+        else if (choice == 4)
         {
             return "Pathetic.";
         }

@@ -257,21 +257,21 @@ public class Borrum : NPC
     {
         // Yields 1 to 5. Values 1 to 4 select their own line and 5 falls to the last one, giving
         // each line a one-in-five chance.
-        int randomLong = Random.Range(1, 6);
+        int choice = Random.Range(1, 6);
 
-        if (randomLong == 1)
+        if (choice == 1)
         {
             return "Dammit.";
         }
-        else if (randomLong == 2)
+        else if (choice == 2)
         {
             return "Shame.";
         }
-        else if (randomLong == 3)
+        else if (choice == 3)
         {
             return "Ach, come on.";
         }
-        else if (randomLong == 4)
+        else if (choice == 4)
         {
             return "Damn.";
         }

@@ -834,20 +834,20 @@ public class GameManager : MonoBehaviour
         EnableMouse();
         // Finds the living pretender(s) with the most votes against them, keeping every tie.
         // Starting at 0 means that when no one has any votes, everyone living ties.
-        int bvc = 0;
+        int mostVotes = 0;
         foreach(Character c in pretenders)
         {
             if (!c.eliminated)
             {
-                if (c.votedAgainst.Count == bvc)
+                if (c.votedAgainst.Count == mostVotes)
                 {
                     losers.Add(c);
                 }
-                else if (c.votedAgainst.Count > bvc)
+                else if (c.votedAgainst.Count > mostVotes)
                 {
                     losers.Clear();
                     losers.Add(c);
-                    bvc = c.votedAgainst.Count;
+                    mostVotes = c.votedAgainst.Count;
                 }
             }
         }
