@@ -302,7 +302,7 @@ public class GameManager : MonoBehaviour
         int voterNum = 0;
         int elimNum = 0;
 
-        for (int i = 1; i < (pretenders.Length); i++)
+        for (int i = 1; i < pretenders.Length; i++)
         {
             NPC c = pretenders[i] as NPC;
             if (!c.eliminated)

@@ -20,7 +20,6 @@ public class RPGTalkCinematicClip : PlayableAsset, ITimelineClipAsset
 
     public override Playable CreatePlayable(PlayableGraph graph, UnityEngine.GameObject owner)
     {
-        var playable = ScriptPlayable<RPGTalkCinematicBehaviour>.Create(graph, template);
-        return playable;
+        return ScriptPlayable<RPGTalkCinematicBehaviour>.Create(graph, template);
     }
 }
