@@ -12,7 +12,7 @@ public class Borrum : NPC
         policyNum = 2; // Prioritizes friends
         ideologyNum = 2; // Prioritizes open communion
         // personalNum is not set here, so it keeps the value it had before this Start.
-        finalNightNum = 2; // Prioritizes open communion
+        finalNightNum = 2; // Has two final-night scenes
     }
 
     /// <summary>

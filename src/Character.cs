@@ -15,7 +15,7 @@ public class Character : MonoBehaviour
     public string myName;
     public int myID; // For indexing stat storage
 
-    // True once this character has been kanged off the stage.
+    // True once this character has been voted off the stage.
     [HideInInspector]
     public bool eliminated = false;
 
